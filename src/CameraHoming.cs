@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class CameraHoming : MonoBehaviour
+{
+    [SerializeField]
+    private Transform target;
+    [SerializeField]
+    private Vector3 offset;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    private void LateUpdate()
+    {
+        transform.position = new Vector3(0, target.position.y, 0) + offset;
+
+    }
+}
