@@ -14,7 +14,7 @@ public class CameraHoming : MonoBehaviour
 
     private void LateUpdate()
     {
-        transform.position = new Vector3(0, target.position.y, 0) + offset;
+        transform.position = new Vector3(0, 0, target.position.z) + offset;
 
     }
 }

@@ -19,6 +19,7 @@ public class MainManager : MainManagerBase{
 
     protected override void Initialize(){
         RegisterAndLogin();
+        BannerActive();
     }
 
     private void InitializeRegister(){
@@ -154,6 +155,7 @@ public class MainManager : MainManagerBase{
                 {
                     return;
                 }
+                UnityAdsJudge = m.data[0].int02.Value;
             };
         }
 

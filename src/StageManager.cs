@@ -104,7 +104,7 @@ public class StageManager : MonoBehaviour {
         // One height is shared by both halves of the obstacle.
         float height = Random.Range(nowStage.obstacleHeightMin,nowStage.obstacleHeightMax);
         //縦線
-        if(type == ObstacleType.VerticalLine){
+        if(type == ObstacleType.ColorZone){
             float plusAndMinus = 1f;
             if(Random.value < 0.5f){
                 plusAndMinus = -1;

@@ -82,7 +82,7 @@ public class Title : MonoBehaviour {
             MainManager.ShowInterstitial();
         }
         MainManager.LoadInterstitial();
-        Cross.WebService.RankingService.InsertRanking(RankingManager.UserName,PlayerPrefs.GetInt(bestScoreGetKey), LoginTimer.DailyBest, RankingManager.TotatlScore, 0, 0, 0);
+        Cross.WebService.RankingService.InsertRanking(RankingManager.UserName,PlayerPrefs.GetInt(bestScoreGetKey), LoginTimer.DailyBest, RankingManager.TotatlScore, 0, 0, 0, null, null, null);
 		bool init = false;
 		// farst is static, so the stored best is read only on the first title load of the process.
 		// init marks that load so the plain title image is used.
@@ -108,7 +108,7 @@ public class Title : MonoBehaviour {
 		if(score > bestScore){
 			bestScore = score;
 			PlayerPrefs.SetInt(bestScoreGetKey,bestScore);
-            Cross.WebService.RankingService.InsertRanking(RankingManager.UserName, PlayerPrefs.GetInt(bestScoreGetKey), LoginTimer.DailyBest, RankingManager.TotatlScore, 0, 0, 0);
+            Cross.WebService.RankingService.InsertRanking(RankingManager.UserName, PlayerPrefs.GetInt(bestScoreGetKey), LoginTimer.DailyBest, RankingManager.TotatlScore, 0, 0, 0, null, null, null);
 			titleImage.sprite = titleImageSprite[(int)titleImageSpriteType.bestScore];
 			for(int j=0;j<sharePanelImages.Length;j++){
                 shareButton.SetActive(true);

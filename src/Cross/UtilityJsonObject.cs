@@ -1,0 +1,16 @@
+using System;
+
+namespace Cross
+{
+	/// <summary>
+	/// サーバーから受け取る JSON データの基底クラス
+	/// </summary>
+	[Serializable]
+	public class UtilityJsonObject
+	{
+		public override string ToString()
+		{
+			return JsonMapper.ToJson(this);
+		}
+	}
+}
