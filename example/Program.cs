@@ -44,10 +44,10 @@ Host.Broadcast("OnApplicationQuit");
 PlayerPrefs.Save();
 for (int i = 0; i < 60; i++) Host.Frame();
 
-// As a UI button calls it: the first active script with that public method.
+// As a UI button calls it: the newest active script with that public method.
 static void Click(string[] words)
 {
-    foreach (MonoBehaviour b in Host.Behaviours().Where(b => b.isActiveAndEnabled))
+    foreach (MonoBehaviour b in Host.Behaviours().Reverse().Where(b => b.isActiveAndEnabled))
     {
         MethodInfo m = b.GetType().GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance);
         if (m == null) continue;

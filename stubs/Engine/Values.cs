@@ -130,10 +130,14 @@ namespace UnityEngine
         public abstract bool keepWaiting { get; }
     }
 
-    /// <summary>Posts the form with HttpClient, which goes through the http_proxy setting when one is set.</summary>
+    /// <summary>
+    /// Posts the form with HttpClient, which goes through the http_proxy setting when one is set. Requests go
+    /// out one after another, in the order they were made.
+    /// </summary>
     public class WWW : CustomYieldInstruction
     {
         static HttpClient client;
+        static Task queue = Task.CompletedTask;
         readonly Task task;
         public string text { get; private set; }
         public string error { get; private set; }
@@ -143,15 +147,16 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             client ??= new HttpClient();
-            task = Send(url, form);
+            task = queue = Send(queue, url, form);
         }
 
-        async Task Send(string url, WWWForm form)
+        async Task Send(Task before, string url, WWWForm form)
         {
+            await before.ConfigureAwait(false);
             try
             {
-                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-                text = await response.Content.ReadAsStringAsync();
+                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
+                text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
