@@ -57,13 +57,14 @@ static void Click(string[] words)
     Console.WriteLine("no button " + words[0]);
 }
 
-// The texts and images now on screen.
+// The texts, images and toggles now on screen (a panel moved off it hides its parts).
 static void Show()
 {
-    foreach (GameObject g in Host.Objects.Where(g => g.activeInHierarchy))
+    foreach (GameObject g in Host.Objects.Where(g => g.activeInHierarchy && Math.Abs(g.transform.position.x) < 300 && Math.Abs(g.transform.position.y) < 800))
     {
         if (g.GetComponent<Text>() is Text t) Console.WriteLine($"text {g.name}: {t.text}");
         if (g.GetComponent<Image>() is Image i && i.sprite != null) Console.WriteLine($"image {g.name}: {i.sprite.name}");
         if (g.GetComponent<TextMesh>() is TextMesh m) Console.WriteLine($"text {g.name}: {m.text}");
+        if (g.GetComponent<Toggle>() is Toggle o) Console.WriteLine($"toggle {g.name}: {(o.isOn ? "on" : "off")}");
     }
 }

@@ -35,12 +35,12 @@ public static class Scenes
                 "ruleColors", new[] { Color.white, new Color(0, 0, 1), new Color(1, 0, 0), new Color(0.5f, 0.5f, 0.5f), new Color(1, 1, 0) });
             return g;
         });
-        Host.AddScene("Main", Main);
+        Host.AddScene("Main", MainScene);
         Host.AddScene("Stage", Stage);
         Host.AddScene("Game", TitleScene);
     }
 
-    static void Main()
+    static void MainScene()
     {
         Add<global::Main>(new GameObject("Main"));
         var managers = new GameObject("Managers");
@@ -91,6 +91,7 @@ public static class Scenes
         GameObject colorPanel = Make("ColorPanel", canvas), helpPanel = Make("HelpPanel", canvas);
         colorPanel.transform.localPosition = new Vector3(0, 800);
         helpPanel.transform.localPosition = new Vector3(0, -1600);
+        Text("Help", helpPanel, "HELP");
 
         var dialog = Make("RankingDialog", canvas);
         dialog.SetActive(false);

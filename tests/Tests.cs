@@ -73,6 +73,16 @@ public class RunRuleTests
     }
 
     [Fact]
+    public void RowsArePlacedAheadAndTheCameraKeepsUp()
+    {
+        MyGameManager run = Run();
+        World.Frames(30);
+        float z = run.transform.position.z;
+        Assert.Contains(Host.Objects, g => g.name == "ColorZone(Clone)" && g.transform.position.z > z);
+        Assert.Equal(z - 10, Host.Objects.Single(g => g.name == "Camera").transform.position.z, 3);
+    }
+
+    [Fact]
     public void AGateRuleTakesEffectAndTheNextGateUndoesIt()
     {
         MyGameManager run = Run();
