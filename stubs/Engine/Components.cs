@@ -12,6 +12,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : Color.white;
         public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
+        // Shader keywords matter only to a renderer, and this stand-in draws nothing.
         public void EnableKeyword(string keyword) { }
     }
 
