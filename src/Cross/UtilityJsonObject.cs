@@ -8,9 +8,5 @@ namespace Cross
 	[Serializable]
 	public class UtilityJsonObject
 	{
-		public override string ToString()
-		{
-			return JsonMapper.ToJson(this);
-		}
 	}
 }

@@ -163,7 +163,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => Tree().SelectMany(g => g.components.OfType<T>()).ToArray();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public void SendMessage(string methodName, object value)
         {
@@ -243,8 +243,6 @@ namespace UnityEngine
 
         /// <summary>Where Debug.Log, scene loads, addresses, sounds and ads print.</summary>
         public static Action<string> Print = Console.WriteLine;
-        /// <summary>Frames keep to 60 a second of real time, so that replies from the network come in between.</summary>
-        public static bool RealTime = true;
         public static IReadOnlyList<GameObject> Objects => objects;
 
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
@@ -277,9 +275,9 @@ namespace UnityEngine
             doomed.Clear();
             if (nextScene != null) LoadNow();
             Input.Next();
-            Time.frameCount++;
             Time.time += Time.deltaTime;
-            if (RealTime) System.Threading.Thread.Sleep((int)Math.Max(0, end - clock.ElapsedMilliseconds));
+            // Frames keep to 60 a second of real time, so that replies from the network come in between.
+            System.Threading.Thread.Sleep((int)Math.Max(0, end - clock.ElapsedMilliseconds));
         }
 
         /// <summary>Sends a message the host gives, such as OnApplicationQuit or OnApplicationPause, to every script.</summary>

@@ -25,9 +25,8 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (iTween t in target.GetComponentsInChildren<iTween>())
+        foreach (iTween t in target.GetComponents<iTween>())
         {
-            if (t.gameObject != target) continue;
             t.enabled = false;
             Destroy(t);
         }
