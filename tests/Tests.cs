@@ -41,6 +41,7 @@ public class RankingServiceTests
     public void UpdatesKeepTheBestAndLoadsComeBackBestFirst()
     {
         Ranking high = null, total = null;
+        World.Frames(1);
         RankingService.InsertRankingDebug("svc-a", "A", 500, 0, 1, 0, 0, 0, null, null, null);
         RankingService.UpdateScore("svc-b", 400, null, null, null);
         RankingService.UpdateScore("svc-b", 300, null, null, null);
