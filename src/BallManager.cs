@@ -37,7 +37,7 @@ public class BallManager : MonoBehaviour
     }
     public void StartMovement()
     {
-        StartCoroutine(Movement());
+        StartCoroutine("Movement");
     }
 
     private System.Collections.IEnumerator Movement()

@@ -91,7 +91,7 @@ public class LoginTimer : MonoBehaviour {
 
     void OnApplicationQuit()
     {
-        OneLoginSecond += Mathf.FloorToInt(time);
+        OneLoginSecond = Mathf.FloorToInt(time);
         PlayerPrefs.Save();
 
         DataSend();
@@ -99,7 +99,7 @@ public class LoginTimer : MonoBehaviour {
 
     void OnApplicationPause( bool pause )
     {
-        OneLoginSecond += Mathf.FloorToInt(time);
+        OneLoginSecond = Mathf.FloorToInt(time);
         PlayerPrefs.Save();
 
         DataSend();

@@ -29,7 +29,7 @@ public class RankingItem : MonoBehaviour
 	/// </summary>
     public void Initialize(int number, int score, string name, DateTime date, string country)
     {
-		numberText.text = number + "th";
+		numberText.text = Ordinal(number);
 		scoreText.text = string.Empty + score.ToString();
 		if(string.IsNullOrEmpty(name)){
 			nameText.text = "NO NAME";
@@ -40,6 +40,16 @@ public class RankingItem : MonoBehaviour
 		DateText.text = string.Empty + date.Year + "-"+ date.Month + "-"+ date.Day + " "+ date.Hour + ":" +date.Minute;
         countryText.text = country;
     }
+
+	/// <summary>
+	/// 順位に序数を付ける (1st, 2nd, 3rd, 4th ... 11th ... 21st)
+	/// </summary>
+	public static string Ordinal(int number)
+	{
+		string[] suffix = { "th", "st", "nd", "rd" };
+		int one = number % 10;
+		return number + (number % 100 / 10 == 1 || one > 3 ? "th" : suffix[one]);
+	}
 
 	// Use this for initialization
 	void Start () {

@@ -40,6 +40,9 @@ public class RankingManager : MonoBehaviour {
     [SerializeField]
     private InputField inputField;
 
+    // 最後に出したランキング読み込みの番号 (それより前の応答は捨てる)
+    private int requestCount;
+
     public static int TotatlScore
     {
         get { return PlayerPrefs.GetInt( TotatlScoreSave ); }
@@ -95,8 +98,10 @@ public class RankingManager : MonoBehaviour {
             rankingItemList = new List<RankingItem>();
         }
 
+        int request = ++requestCount;
         Cross.WebService.RankingService.LoadRankingScore(m =>
 		{
+			if (request != requestCount) return;
 			if (m == null || m.list.Length == 0 || m.list[0] == null) return;
 			for (int i = 0, iEnd = m.list.Length; i < iEnd; i++)
 			{
@@ -106,11 +111,11 @@ public class RankingManager : MonoBehaviour {
 				{
 					if (string.IsNullOrEmpty(UserName))
 					{
-						userYourNumberText.text = "YOU : " + (i + 1).ToString() + "th";
+						userYourNumberText.text = "YOU : " + RankingItem.Ordinal(i + 1);
 					}
 					else
 					{
-						userYourNumberText.text = UserName + " : " + (i + 1).ToString() + "th";
+						userYourNumberText.text = UserName + " : " + RankingItem.Ordinal(i + 1);
 					}	
 
 					rankInFlg = true;
@@ -166,8 +171,10 @@ public class RankingManager : MonoBehaviour {
 			rankingItemList = new List<RankingItem>();
 		}
 
+        int request = ++requestCount;
         Cross.WebService.RankingService.LoadRankingTotal(m =>
 		{
+			if (request != requestCount) return;
 			if (m == null || m.list.Length == 0 || m.list[0] == null) return;
 
 			for (int i = 0, iEnd = m.list.Length; i < iEnd; i++)
@@ -179,11 +186,11 @@ public class RankingManager : MonoBehaviour {
 				{  
 					if (string.IsNullOrEmpty(UserName))
 					{
-						userYourNumberText.text = "YOU : " + (i + 1).ToString() + "th";
+						userYourNumberText.text = "YOU : " + RankingItem.Ordinal(i + 1);
 					}
 					else
 					{
-						userYourNumberText.text = UserName + " : " + (i + 1).ToString() + "th";
+						userYourNumberText.text = UserName + " : " + RankingItem.Ordinal(i + 1);
 					}
 					rankInFlg = true;
 				}

@@ -60,7 +60,7 @@ public class JobTests
         Assert.DoesNotContain(Server.Rows, r => r["generateId"] == id);
         string second = World.Play(prefs, "wait 1.2", "click Ranking", "type Alice", "click NameSet", "wait 0.5", "click GenerateItemTotal", "wait 0.5", "show");
         Assert.Contains("text RankingTitle: TOTALSCORE RANKING", second);
-        Assert.Matches("text YourNumber: Alice : [0-9]+th", second);
+        Assert.Matches("text YourNumber: Alice : [0-9]+(st|nd|rd|th)", second);
         Assert.Equal("Alice", Server.Rows.Single(r => r["generateId"] == id)["userName"]);
     }
 
@@ -69,13 +69,13 @@ public class JobTests
     {
         string prefs = World.NewPrefs();
         File.WriteAllText(prefs, "{\"YearSave\":\"2000\",\"MonthSave\":\"1\",\"DaySave\":\"1\",\"DailyBestSave\":\"50\"}");
-        World.Play(prefs, "wait 2", "pause");
+        World.Play(prefs, "wait 2.5", "pause");
         Dictionary<string, string> saved = World.Prefs(prefs);
         Assert.Equal("0", saved["DailyBestSave"]);
         Assert.Equal(DateTime.Today.Year.ToString(), saved["YearSave"]);
         var sent = Server.CommonHistory.Where(h => h["generate_id"] == saved["GenerateId"]).ToList();
         Assert.Equal(2, sent.Count);
-        Assert.True(int.Parse(sent[1]["int03"]) > int.Parse(sent[0]["int03"]));
+        Assert.All(sent, h => Assert.Equal("2", h["int03"]));
         Assert.All(sent, h => Assert.Equal("0", h["int04"]));
     }
 

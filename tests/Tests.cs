@@ -113,6 +113,9 @@ public class RunRuleTests
         World.Frames(1);
         Assert.True(run.resulting);
         Assert.Contains("sound: SeDeath", World.Printed);
+        float x = run.redBall.transform.position.x;
+        World.Frames(5);
+        Assert.Equal(x, run.redBall.transform.position.x);
     }
 
     [Fact]

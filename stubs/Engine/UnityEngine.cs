@@ -62,14 +62,17 @@ namespace UnityEngine
         List<Routine> routines = new List<Routine>();
         List<(float time, string method)> invokes = new List<(float, string)>();
 
-        public void StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+        public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.Find(GetType(), methodName).Invoke(this, null), methodName);
+
+        void StartCoroutine(IEnumerator routine, string methodName)
         {
-            var r = new Routine { e = routine };
+            var r = new Routine { e = routine, name = methodName };
             if (r.Step()) routines.Add(r);
         }
 
-        // Stops the coroutines made by the iterator method of that name.
-        public void StopCoroutine(string methodName) => routines.RemoveAll(r => r.e.GetType().Name.StartsWith("<" + methodName + ">"));
+        // As in the engine, stops only the coroutines started by that method name.
+        public void StopCoroutine(string methodName) => routines.RemoveAll(r => r.name == methodName);
         public void Invoke(string methodName, float time) => invokes.Add((Time.time + time, methodName));
 
         internal void Tick()
@@ -97,6 +100,7 @@ namespace UnityEngine
         class Routine
         {
             public IEnumerator e;
+            public string name;
             Func<bool> wait;
 
             public bool Step()
@@ -347,7 +351,7 @@ namespace UnityEngine
             }
         }
 
-        static MethodInfo Find(Type type, string name)
+        internal static MethodInfo Find(Type type, string name)
         {
             if (!methods.TryGetValue((type, name), out MethodInfo m))
             {
