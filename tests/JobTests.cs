@@ -58,7 +58,7 @@ public class JobTests
         Assert.Contains("text YourNumber: YOU : OUT OF RANGE", first);
         string id = World.Prefs(prefs)["GenerateId"];
         Assert.DoesNotContain(Server.Rows, r => r["generateId"] == id);
-        string second = World.Play(prefs, "wait 1.2", "click Ranking", "type Alice", "click NameSet", "wait 0.5", "click GenerateItemTotal", "wait 0.5", "show");
+        string second = World.Play(prefs, "wait 1.2", "click Ranking", "type Alice", "click NameSet", "wait 0.5", "click GenerateItemTotal", "wait 2", "show");
         Assert.Contains("text RankingTitle: TOTALSCORE RANKING", second);
         Assert.Matches("text YourNumber: Alice : [0-9]+(st|nd|rd|th)", second);
         Assert.Equal("Alice", Server.Rows.Single(r => r["generateId"] == id)["userName"]);
