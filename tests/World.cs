@@ -25,6 +25,7 @@ static class World
         Scenes.Register();
         Application.LoadLevel(0);
         Frames(60);
+        Until(() => !string.IsNullOrEmpty(Utility.GenerateId));
     }
 
     public static void Frames(int count)
