@@ -52,12 +52,15 @@ public class JobTests
     [Fact]
     public void RankingDialogListsPlacesAndNameSetRenames()
     {
-        Server.Rows.Add(new() { ["generateId"] = "dialog-top", ["score"] = "99999", ["total"] = "99999", ["updateDatetime"] = "2026-01-01T00:00:00" });
+        // A new user's title may send its 0 row when the id comes back early, so 100 rows stand ahead of it.
+        var ahead = Enumerable.Range(0, 100).Select(i => new Dictionary<string, string> { ["generateId"] = "ahead-" + i, ["score"] = "1", ["updateDatetime"] = "2026-01-01T00:00:00" }).ToList();
+        Server.Rows.AddRange(ahead);
         string prefs = World.NewPrefs();
         string first = World.Play(prefs, "wait 1.2", "click Ranking", "wait 0.5", "click NameSet", "wait 0.5", "show");
+        Server.Rows.RemoveAll(ahead.Contains);
         Assert.Contains("text YourNumber: YOU : OUT OF RANGE", first);
         string id = World.Prefs(prefs)["GenerateId"];
-        Assert.DoesNotContain(Server.Rows, r => r["generateId"] == id);
+        Assert.DoesNotContain("UserNameSave", World.Prefs(prefs).Keys);
         string second = World.Play(prefs, "wait 1.2", "click Ranking", "type Alice", "click NameSet", "wait 0.5", "click GenerateItemTotal", "wait 2", "show");
         Assert.Contains("text RankingTitle: TOTALSCORE RANKING", second);
         Assert.Matches("text YourNumber: Alice : [0-9]+(st|nd|rd|th)", second);
