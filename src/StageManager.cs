@@ -110,17 +110,17 @@ public class StageManager : MonoBehaviour {
                 plusAndMinus = -1;
             }
 //障害物の生成
-            GameObject aoboal = Instantiate(ObstaclePrefab[0],new Vector3(3.75f*plusAndMinus,2f,nextCreatePosi), Quaternion.identity) as GameObject;
+            GameObject redZone = Instantiate(ObstaclePrefab[0],new Vector3(3.75f*plusAndMinus,2f,nextCreatePosi), Quaternion.identity) as GameObject;
 //赤色
-            aoboal.tag = "Red";
+            redZone.tag = "Red";
 //新しく生成したオブジェクトの大きさを変える
-            Vector3 bigSize = aoboal.transform.localScale;
-            aoboal.transform.localScale = new Vector3(bigSize.x,bigSize.y,height);
+            Vector3 bigSize = redZone.transform.localScale;
+            redZone.transform.localScale = new Vector3(bigSize.x,bigSize.y,height);
 //青色は真逆に生成しなければならない
-            GameObject aka = Instantiate(ObstaclePrefab[0],new Vector3(3.75f*plusAndMinus*-1,2f,nextCreatePosi), Quaternion.identity) as GameObject;
+            GameObject blueZone = Instantiate(ObstaclePrefab[0],new Vector3(3.75f*plusAndMinus*-1,2f,nextCreatePosi), Quaternion.identity) as GameObject;
 //青色
-            aka.tag = "Blue";
-            aka.transform.localScale = new Vector3(bigSize.x,bigSize.y,height);
+            blueZone.tag = "Blue";
+            blueZone.transform.localScale = new Vector3(bigSize.x,bigSize.y,height);
         }
         //通路幅
         else if(type == ObstacleType.PassingWidth){
