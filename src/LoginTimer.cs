@@ -108,7 +108,7 @@ public class LoginTimer : MonoBehaviour {
     private void DataSend()
     {
         Cross.WebService.Service.InsertCommonHistory(
-            2,
+            (int)Cross.CommonHistoryType.UserData,
             Utility.GenerateId,
             null, null,
             LoginTimer.OneLoginSecond,
