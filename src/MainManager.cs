@@ -122,9 +122,9 @@ public class MainManager : MainManagerBase{
 		interstitial.Show(AdCheck);
 	}
 
-    public static void AdCheck(bool aa)
+    public static void AdCheck(bool shown)
     {
-        if (aa)
+        if (shown)
         {
 
         }
@@ -142,14 +142,14 @@ public class MainManager : MainManagerBase{
         }
     }
 
-    static Action<Cross.WebService.Main> iu = null;
+    static Action<Cross.WebService.Main> loadMainResult = null;
 
     public static void Check()
     {
         // The callback is created once and reused on later calls.
-        if(iu == null)
+        if(loadMainResult == null)
         {
-            iu = (Cross.WebService.Main m) =>
+            loadMainResult = (Cross.WebService.Main m) =>
             {
                 if (m == null || m.data.Length == 0 || m.data[0] == null || m.data[0].int02 == null)
                 {
@@ -159,7 +159,7 @@ public class MainManager : MainManagerBase{
             };
         }
 
-        Service.LoadMain(iu);
+        Service.LoadMain(loadMainResult);
 
     }
 
