@@ -7,13 +7,10 @@ namespace Cross {
 		/// before any mapping.
 		/// </summary>
 		static JsonMapper() {
-			LitJson.ExporterFunc<float> exporterFunc = (obj, writer) => writer.Write(Convert.ToDouble(obj));
-			LitJson.JsonMapper.RegisterExporter(exporterFunc);
-			LitJson.ImporterFunc<double, float> importerFunc = input => Convert.ToSingle(input);
-			LitJson.JsonMapper.RegisterImporter(importerFunc);
+			LitJson.JsonMapper.RegisterExporter<float>((obj, writer) => writer.Write(Convert.ToDouble(obj)));
+			LitJson.JsonMapper.RegisterImporter<double, float>(input => Convert.ToSingle(input));
 			// Lets JSON integers, read as int, fill long fields.
-			LitJson.ImporterFunc<int, long> importerFunc1 = input => Convert.ToInt64(input);
-			LitJson.JsonMapper.RegisterImporter(importerFunc1);
+			LitJson.JsonMapper.RegisterImporter<int, long>(input => Convert.ToInt64(input));
 		}
 		public static T ToObject<T>(string json) {
 			return LitJson.JsonMapper.ToObject<T>(json);
