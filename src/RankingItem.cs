@@ -30,14 +30,14 @@ public class RankingItem : MonoBehaviour
     public void Initialize(int number, int score, string name, DateTime date, string country)
     {
 		numberText.text = Ordinal(number);
-		scoreText.text = string.Empty + score.ToString();
+		scoreText.text = score.ToString();
 		if(string.IsNullOrEmpty(name)){
 			nameText.text = "NO NAME";
 		}else{
 			nameText.text = name;
 		}
 		
-		DateText.text = string.Empty + date.Year + "-"+ date.Month + "-"+ date.Day + " "+ date.Hour + ":" +date.Minute;
+		DateText.text = date.Year + "-"+ date.Month + "-"+ date.Day + " "+ date.Hour + ":" +date.Minute;
         countryText.text = country;
     }
 
